@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ButtonMessageParameters : MonoBehaviour {
+
+	public int intParam;
+	public string stringParam;
+
+}

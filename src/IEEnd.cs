@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IEEnd : MonoBehaviour {
+    public void clicked() {
+        GameManager.instance.finish();
+    }
+}

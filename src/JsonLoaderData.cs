@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class JsonLoaderData : ScriptableObject {
+	public string url;
+}
