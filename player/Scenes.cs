@@ -110,6 +110,7 @@ public static class Scenes
 
 		GameObject root = new GameObject("UI Root");
 		root.transform.localPosition = new Vector3(1000, 0, 0);
+		root.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 		HUDManager hud = Child("HUD", root).AddComponent<HUDManager>();
 		GameObject hudGo = hud.gameObject;
 		hud.GameHUD = Child("GameHUD", hudGo);
@@ -118,7 +119,7 @@ public static class Scenes
 		hud.sideMenu.to = new Vector3(-200, 0, 0);
 		hud.sideArrow = Tween<TweenRotation>(Child("SideArrow", side));
 		hud.sideArrow.to = new Vector3(0, 0, 180);
-		hud.sideArrow.gameObject.AddComponent<BoxCollider>();
+		hud.sideArrow.gameObject.AddComponent<BoxCollider>().size = new Vector3(64, 64, 1);
 		hud.maxCrystals = 5;
 		hud.crystalQtyLabel = Label("CrystalQty", side, null);
 		hud.maxLetters = 3;

@@ -118,6 +118,7 @@ public class AchievmentManager : MonoBehaviour {
 	}
 
 	public void reportAchievment(AchievmentData ad) {
+		Social.ReportProgress(ad.GCId, 100, (bool success) => {});
 	}
 
 }

@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour {
 		if (interactiveElements.ContainsKey(data.idTarget)){
 			interactiveElements[data.idTarget].changeState(data.state);
 		}
-		
+		AchievmentManager.instance.reportAction(AchievmentType.IE_STATE_TIME, data.idTarget, data.state);
 	}
 	
 	public void InitSwitchable(InteractiveElement ie){
@@ -221,6 +221,12 @@ public class GameManager : MonoBehaviour {
 		if (ie.data.idType == "SWITCHABLE_ITEM_SUM"){
 			ie.GetComponent<IESwitchableItemValue>().Init();
 		}
+		if (ie.data.idType == "SWITCHABLE_ROTATION"){
+			ie.GetComponent<IESwitchableRotation>().Init();
+		}
+		if (ie.data.idType == "SWITCH_CTRL"){
+			ie.GetComponent<IESwitchableControler>().Init();
+		}
 	}
 	
 	public void finish(){
@@ -232,6 +238,9 @@ public class GameManager : MonoBehaviour {
 		// Stored as whole seconds, and checkMax keeps the larger value.
 		checkMax("chapter"+EscapeGameManager.instance.idChapter+"bestTime",Mathf.RoundToInt(totalTime));
 		checkTotalTime();		
+		AchievmentManager.instance.reportAction(AchievmentType.GAME_END, 0, string.Empty);
+		AchievmentManager.instance.reportGlobalAction(AchievmentType.ALL_CRISTALS, 0, string.Empty);
+		AchievmentManager.instance.reportGlobalAction(AchievmentType.ALL_LETTERS, 0, string.Empty);
 		
 		HUDManager.instance.EndGame();
 		gameObject.SetActive(false);

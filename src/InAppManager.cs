@@ -29,20 +29,25 @@ public class InAppManager : MonoBehaviour {
 	}
 	
 	private void Init(){
-	
+		canMakePayments = Billing.Store.CanMakePayments();
 	}
 
 	
 	//------------------ IN APP PURCHASE
 	//CALLED FROM MENU SCRIPTS
 	public void purchaseProduct(string identifier, GameObject callback){
-
+		if(canMakePayments && Billing.Store.Purchase(identifier)){
+			callback.SendMessage("transactionSuccess", identifier);
+		}
 	}
 
 	
 	//CALLED FROM MENU
 	public void restoreInAppPurchases(GameObject callback){
 		Init(); //RESET, usefull if user buy from website
+		foreach(string identifier in Billing.Store.Restore()){
+			callback.SendMessage("transactionSuccess", identifier);
+		}
 	}
 	
 }

@@ -368,6 +368,13 @@ public class InteractiveElement : MonoBehaviour {
 		if (data.dialogList.Count > 0) {
 			gameObject.AddComponent<IEDialog>().create(data);
 		}
+		if (!string.IsNullOrEmpty(data.sound)) {
+			gameObject.AddComponent<IESound>().create(data);
+		}
+		if (data.isRubbable) {
+			gameObject.AddComponent<IETypeRubbable>().Create(this);
+			GameManager.instance.createRubManager();
+		}
 	}
 	#endregion
 

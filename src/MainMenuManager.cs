@@ -118,6 +118,7 @@ public class MainMenuManager : MonoBehaviour {
 		// Toggles between 1 and 0. Any other volume becomes 1 minus it, e.g. 0.6 becomes 0.4 and
 		// the sprite stays on.
 		AudioListener.volume = 1-AudioListener.volume;
+		DataManager.GetInstance().saveSound(AudioListener.volume != 0);
 		SoundBtn.spriteName = "[TEX]-[GUI]-SoundButton" +(AudioListener.volume==0 ? "Off" : string.Empty);
 	}
 	

@@ -92,6 +92,11 @@ public class MusicController : MonoBehaviour {
 		}
 	}
 
+	void OnLevelWasLoaded(int level)
+	{
+		playStageMusic(string.Empty);
+	}
+
 	public void changeBasisVolume(float f)
 	{
 		referenceVolume = f;

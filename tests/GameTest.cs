@@ -35,3 +35,47 @@ public abstract class GameTest : IDisposable
 
 	protected static void AssertNoExceptions() { Assert.DoesNotContain(Host.Errors, e => e.StartsWith("exception")); }
 }
+
+// Tests that play chapter 1: through the intro, the main menu and the chapter menu into the Game scene.
+public abstract class ChapterTest : GameTest
+{
+	protected static void StartChapter()
+	{
+		Boot();
+		Host.Wait(4);
+		Send("Chapter1", "clicked");
+		Host.Wait(2);
+		Send("MainMenuManager", "NewGameClicked");
+		Send("MainMenuManager", "ExitHelp");
+		Host.Wait(2);
+		Assert.Equal("Game", Application.loadedLevelName);
+	}
+
+	protected static InteractiveElement Element(int id) { return GameManager.instance.interactiveElements[id]; }
+
+	protected static void Click(int element)
+	{
+		Rect r = Host.ScreenRect(Element(element).GetComponent<BoxCollider>());
+		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
+	}
+
+	protected static GameObject Slot(int item)
+	{
+		return InventoryManager.instance.items.Cast<GameObject>().FirstOrDefault(s => s.GetComponent<HUDItem>().data != null && s.GetComponent<HUDItem>().data.id == item);
+	}
+
+	protected static void Select(int item) { Send(Host.Id(Slot(item)).ToString(), "clicked"); }
+
+	protected static void Use(int item, int element)
+	{
+		Select(item);
+		Click(element);
+	}
+
+	// Through an arrow of the HUD; the black screen covers the switch.
+	protected static void Go(string arrow)
+	{
+		Send("HUD", arrow);
+		Host.Wait(1.5f);
+	}
+}

@@ -270,12 +270,12 @@ namespace UnityEngine
 		{
 			o.destroyed = true;
 			Component c = o as Component;
-			if (c != null) { c.go.components.Remove(c); return; }
+			if ((object)c != null) { c.go.components.Remove(c); return; }
 			GameObject g = (GameObject)o;
 			objects.Remove(g);
 			foreach (Component k in g.components) k.destroyed = true;
 			foreach (Transform t in g.transform.children.ToArray()) Remove(t.gameObject);
-			if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
+			if ((object)g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 		}
 
 		internal static Object Clone(Object original)
