@@ -9,11 +9,11 @@ using Xunit;
 // Each test starts the game as the player does, on a fresh home folder for its saves.
 public abstract class GameTest : IDisposable
 {
-	protected readonly string home = Path.Combine(Path.GetTempPath(), "escape-test-" + Guid.NewGuid().ToString("N"));
+	readonly string home = Path.Combine(Path.GetTempPath(), "escape-test-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
-		Directory.CreateDirectory(home);
+		Directory.CreateDirectory(home + "/Documents");
 		Environment.SetEnvironmentVariable("HOME", home);
 		Billing.Store.Clear();
 		IETypeClickable.clickAllowed = true;
@@ -31,6 +31,17 @@ public abstract class GameTest : IDisposable
 
 	protected static void Send(string name, string method) { Program.Run(new[] { "send", name, method }); }
 
+	protected static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+
+	protected static void ToChapterMenu()
+	{
+		Boot();
+		Host.Wait(4);
+		Send("Chapter1", "clicked");
+		Host.Wait(2);
+		Assert.Equal("ChapterMenu", Application.loadedLevelName);
+	}
+
 	protected static bool Reported(string line) { return Host.Reports.Contains(line); }
 
 	protected static void AssertNoExceptions() { Assert.DoesNotContain(Host.Errors, e => e.StartsWith("exception")); }
@@ -41,10 +52,7 @@ public abstract class ChapterTest : GameTest
 {
 	protected static void StartChapter()
 	{
-		Boot();
-		Host.Wait(4);
-		Send("Chapter1", "clicked");
-		Host.Wait(2);
+		ToChapterMenu();
 		Send("MainMenuManager", "NewGameClicked");
 		Send("MainMenuManager", "ExitHelp");
 		Host.Wait(2);
@@ -57,6 +65,21 @@ public abstract class ChapterTest : GameTest
 	{
 		Rect r = Host.ScreenRect(Element(element).GetComponent<BoxCollider>());
 		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
+	}
+
+	protected static void Rub(int element)
+	{
+		Rect r = Host.ScreenRect(Element(element).GetComponent<BoxCollider>());
+		Host.Rub(r.x + r.width / 2, r.y + r.height / 2);
+	}
+
+	// The Crank on the Lever opens the Cellar, then the left arrow leads there.
+	protected static void OpenCellar()
+	{
+		GameManager.instance.giveItem(8);
+		Use(8, 15);
+		Go("leftVenue");
+		Assert.True(GameManager.instance.venues[3].gameObject.activeSelf);
 	}
 
 	protected static GameObject Slot(int item)

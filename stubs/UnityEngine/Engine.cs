@@ -19,7 +19,7 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string persistentDataPath { get { return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/.local/share/Escape"; } }
+		public static string persistentDataPath { get { return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Escape"; } }
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLevel(name); }
 		public static void OpenURL(string url) { Host.Report("url " + url); }

@@ -48,6 +48,8 @@ namespace UnityEngine
 		public static void Boot(string[] sceneNames, Action<string> sceneBuilder)
 		{
 			Reset();
+			// The user's documents folder, where saves go, exists as on the platforms the game runs on.
+			Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
 			scenes = sceneNames;
 			builder = sceneBuilder;
 			LoadNow(scenes[0]);
