@@ -292,3 +292,103 @@ public class ChapterTests : ChapterTest
 		AssertNoExceptions();
 	}
 }
+
+public class EndTests : ChapterTest
+{
+	// The whole chapter, played by clicks as the README's walkthrough tells it.
+	[Fact]
+	public void TheChapterIsWonKeptAsRecordsCountedUpClearedAndLeft()
+	{
+		StartChapter();
+		Click(12);
+		Click(13);
+		Use(1, 14);
+		Click(11);
+		Host.Wait(1.5f);
+		Click(41);
+		Click(42);
+		Go("rightVenue");
+		Go("rightVenue");
+		Click(25);
+		Click(21);
+		Click(24);
+		Host.Wait(0.5f);
+		Click(24);
+		Host.Wait(0.5f);
+		Select(6);
+		Select(7);
+		Host.Wait(1);
+		Go("leftVenue");
+		Use(8, 15);
+		Use(3, 14);
+		Go("leftVenue");
+		Use(2, 31);
+		Use(2, 32);
+		Rub(37);
+		Click(38);
+		Host.Wait(2.5f);
+		Click(36);
+
+		Assert.True(Reported("sound victoryAchieved"));
+		Assert.True(Reported("achievement chapter1_door 100"));
+		Assert.True(Reported("achievement chapter1_end 100"));
+		Assert.False(Reported("achievement all_crystals 100"));
+		Assert.NotNull(Find("EndScreen"));
+		Assert.Null(Find("GameHUD"));
+		Host.Wait(4);
+		Assert.Equal(GameManager.instance.timeToString(GameManager.instance.getTime()), Text("EndTime"));
+		Assert.Equal("5/5", Text("EndCrystals"));
+		Assert.Equal("3/3", Text("EndLetters"));
+		Assert.NotNull(Find("GlassButton"));
+		Assert.Equal(5, ES2.Load<int>("chapter1maxCrystals"));
+		Assert.Equal(3, ES2.Load<int>("chapter1maxLetters"));
+		Assert.Equal(Mathf.RoundToInt(GameManager.instance.getTime()), ES2.Load<int>("chapter1bestTime"));
+		Assert.False(ES2.Exists("chapter1IE"));
+
+		Send("HUD", "BackToMainMenu");
+		Host.Wait(1.5f);
+		Assert.Equal("ChapterMenu", Application.loadedLevelName);
+		Assert.Equal("Nouvelle partie", Text("NewGameLabel"));
+		AssertNoExceptions();
+	}
+
+	[Fact]
+	public void GlobalAchievementsNeedTheFullCountInEveryChapter()
+	{
+		foreach (int chapter in new[] { 2, 3, 4 })
+		{
+			ES2.Save(5, "chapter" + chapter + "maxCrystals");
+			ES2.Save(3, "chapter" + chapter + "maxLetters");
+		}
+		ES2.Save(2, "chapter4maxLetters");
+		StartChapter();
+		for (int i = 0; i < 5; i++) GameManager.instance.giveItem(4);
+		for (int i = 0; i < 3; i++) GameManager.instance.giveItem(9);
+		GameManager.instance.finish();
+		Assert.True(Reported("achievement all_crystals 100"));
+		Assert.False(Reported("achievement all_letters 100"));
+		Assert.True(Reported("achievement chapter1_end 100"));
+	}
+
+	[Fact]
+	public void PopupsBlockInputUntilClosedAndTheWalkthroughOpens()
+	{
+		StartChapter();
+		Send("HUD", "back");
+		Assert.NotNull(Find("PromptExit"));
+		Click(12);
+		Assert.Null(Slot(1));
+		Send("HUD", "ExitPrompt");
+		Send("HUD", "displayHelp");
+		Assert.NotNull(Find("PopupHelp"));
+		Send("HUD", "displayTuto");
+		Assert.Null(Find("PopupHelp"));
+		Click(12);
+		Assert.Null(Slot(1));
+		Send("HUD", "closeTuto");
+		Click(12);
+		Assert.NotNull(Slot(1));
+		Send("HUD", "openWalkthrough");
+		Assert.True(Reported("url https://example.com/walkthrough/chapter1"));
+	}
+}

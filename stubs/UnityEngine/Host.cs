@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public const float FrameTime = 1f / 30;
+		public const float FrameTime = 1f / 32;
 		public static readonly List<string> Reports = new List<string>();
 		public static readonly List<string> Errors = new List<string>();
 		public static readonly List<string> Drawn = new List<string>();
