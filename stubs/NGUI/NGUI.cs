@@ -90,8 +90,6 @@ public abstract class UITweener : MonoBehaviour
 	int direction = 1;
 	float startTime = -1;
 
-	public float tweenFactor { get { return factor; } }
-
 	void Update()
 	{
 		if (startTime < 0) startTime = Time.time;

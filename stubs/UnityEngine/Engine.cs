@@ -80,7 +80,7 @@ namespace UnityEngine
 		{
 			float unit = Screen.height / (2 * orthographicSize);
 			Vector3 c = transform.position;
-			return new Ray { origin = new Vector3((p.x - Screen.width / 2f) / unit + c.x, (p.y - Screen.height / 2f) / unit + c.y, c.z), direction = new Vector3(0, 0, 1) };
+			return new Ray { origin = new Vector3((p.x - Screen.width / 2f) / unit + c.x, (p.y - Screen.height / 2f) / unit + c.y, c.z) };
 		}
 	}
 
@@ -94,7 +94,6 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 
 	public class Material : Object { }
@@ -156,8 +155,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		internal static int level;
-		public static void SetQualityLevel(int index) { level = index; }
+		public static void SetQualityLevel(int index) { }
 	}
 
 	// The device's value; a setting of the stand-in.

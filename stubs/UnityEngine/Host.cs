@@ -112,16 +112,15 @@ namespace UnityEngine
 		public static void Rub(float x, float y)
 		{
 			mouse = new Vector3(x, y, 0);
-			Vector2 at = new Vector2(x, y);
-			touches = new[] { new Touch { phase = TouchPhase.Began, position = at } };
+			touches = new[] { new Touch { phase = TouchPhase.Began } };
 			down = true; Frame(); down = false;
 			for (int i = 0; i < 12; i++)
 			{
 				float d = i % 2 == 0 ? -12 : 12;
-				touches = new[] { new Touch { phase = TouchPhase.Moved, position = at, deltaPosition = new Vector2(d, d) } };
+				touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(d, d) } };
 				Frame();
 			}
-			touches = new[] { new Touch { phase = TouchPhase.Ended, position = at } };
+			touches = new[] { new Touch { phase = TouchPhase.Ended } };
 			up = true; Frame(); up = false;
 			touches = new Touch[0];
 		}
@@ -166,7 +165,7 @@ namespace UnityEngine
 
 		public static Rect WorldRect(BoxCollider box)
 		{
-			Vector3 s = box.transform.lossyScale, p = box.transform.position + Vector3.Scale(box.center, s);
+			Vector3 s = box.transform.lossyScale, p = box.transform.position;
 			float w = Math.Abs(box.size.x * s.x), h = Math.Abs(box.size.y * s.y);
 			return new Rect(p.x - w / 2, p.y - h / 2, w, h);
 		}

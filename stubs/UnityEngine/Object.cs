@@ -24,7 +24,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static void Destroy(Object o) { Host.Destroy(o); }
-		public static void Destroy(Object o, float delay) { Host.Destroy(o); }
 		public static void DontDestroyOnLoad(Object o) { Host.Root(o).kept = true; }
 		public static Object Instantiate(Object original) { return Host.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
