@@ -61,9 +61,12 @@ public abstract class ChapterTest : GameTest
 
 	protected static InteractiveElement Element(int id) { return GameManager.instance.interactiveElements[id]; }
 
-	protected static void Click(int element)
+	protected static void Click(int element) { Click(Element(element).gameObject); }
+
+	// A click at the centre of the object's collider on the screen.
+	protected static void Click(GameObject target)
 	{
-		Rect r = Host.ScreenRect(Element(element).GetComponent<BoxCollider>());
+		Rect r = Host.ScreenRect(target.GetComponent<BoxCollider>());
 		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
 	}
 

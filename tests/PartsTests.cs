@@ -141,12 +141,6 @@ public class PartsTests : ChapterTest
 		return debug;
 	}
 
-	static void Click(GameObject target)
-	{
-		Rect r = Host.ScreenRect(target.GetComponent<BoxCollider>());
-		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
-	}
-
 	[Fact]
 	public void QuitEndsThePlayer()
 	{

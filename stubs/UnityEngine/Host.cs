@@ -163,7 +163,7 @@ namespace UnityEngine
 				.OrderBy(b => b.transform.position.z).ToList();
 		}
 
-		public static Rect WorldRect(BoxCollider box)
+		static Rect WorldRect(BoxCollider box)
 		{
 			Vector3 s = box.transform.lossyScale, p = box.transform.position;
 			float w = Math.Abs(box.size.x * s.x), h = Math.Abs(box.size.y * s.y);
@@ -230,6 +230,11 @@ namespace UnityEngine
 			return !c.destroyed && c.awoken && c.go.activeInHierarchy && !c.go.isAsset && (!(c is Behaviour) || ((Behaviour)c).enabled);
 		}
 
+		static bool EnabledBehaviour(Component c)
+		{
+			return c is Behaviour && ((Behaviour)c).enabled;
+		}
+
 		internal static void Added(Component c)
 		{
 			all.Add(c);
@@ -242,7 +247,7 @@ namespace UnityEngine
 		{
 			c.awoken = true;
 			Call(c, "Awake");
-			if (!c.destroyed && c is Behaviour && ((Behaviour)c).enabled && c.go.activeInHierarchy) Call(c, "OnEnable");
+			if (!c.destroyed && EnabledBehaviour(c) && c.go.activeInHierarchy) Call(c, "OnEnable");
 		}
 
 		internal static void Activated(GameObject g, bool on)
@@ -253,10 +258,10 @@ namespace UnityEngine
 				if (!on)
 				{
 					routines.RemoveAll(r => r.owner == c);
-					if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Call(c, "OnDisable");
+					if (c.awoken && EnabledBehaviour(c)) Call(c, "OnDisable");
 				}
 				else if (!c.awoken) Awaken(c);
-				else if (c is Behaviour && ((Behaviour)c).enabled) Call(c, "OnEnable");
+				else if (EnabledBehaviour(c)) Call(c, "OnEnable");
 			}
 			foreach (Transform t in g.transform.children.ToArray())
 				if (t.gameObject.active) Activated(t.gameObject, on);
