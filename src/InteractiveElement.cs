@@ -114,7 +114,7 @@ public class InteractiveElement : MonoBehaviour {
 	/// hide ie
 	/// </summary>
 	private void hideAnim() {
-		if (state == IEStates.HIDDEN) {
+		if (state == IEStates.HIDDEN || state == IEStates.NULL) {
 			this.gameObject.SetActive(false);
 		} else {
 			Unity2dTweenAlpha tween = this.gameObject.AddComponent<Unity2dTweenAlpha>();

@@ -244,6 +244,7 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(IEStates.HIDDEN, Element(36).state);
 		Host.Wait(1);
 		Assert.Equal(IEStates.UNLOCKED, Element(36).state);
+		Assert.Equal(1, Element(36).GetComponent<SpriteRenderer>().color.a);
 		AssertNoExceptions();
 	}
 
@@ -286,6 +287,7 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(IEStates.HIDDEN, Element(38).state);
 		Rub(37);
 		Assert.Equal(IEStates.UNLOCKED, Element(38).state);
+		Assert.Equal(1, Element(38).GetComponent<SpriteRenderer>().color.a);
 		Click(38);
 		Assert.Equal(2, GameManager.instance.getCrystals());
 		Assert.Equal(1, GameManager.instance.getLetters());
