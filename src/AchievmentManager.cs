@@ -61,13 +61,12 @@ public class AchievmentManager : MonoBehaviour {
 
 	bool matchFound(AchievmentData ad, int target, string arg1) {
 		switch(ad.type) {
-		// GAME_END ends the scan whether or not the time limit was met.
 		case AchievmentType.GAME_END :
 			if(GameManager.instance.calculateCurrentTime() < ad.argInt) {
 				reportAchievment(ad);
 				return true;
 			}
-			return true;
+			return false;
 		case AchievmentType.IE_STATE_TIME :
 			// A time equal to argInt does not count.
 			if(ad.target == target && ad.argString == arg1 && GameManager.instance.calculateCurrentTime() < ad.argInt) {

@@ -61,9 +61,10 @@ public class DataManager : MonoBehaviour {
 			availableLanguages = Resources.Load<LanguageData>("Languages/AvailableLanguages");
 			playerDataManager = GetComponent<PlayerDataManager> ();
 			
-			// Spawned only if no loader exists and a prefab is set. Otherwise LoadScene does
-			// nothing.
-			if (FindObjectOfType (typeof(LoadingManager)) == null && splashScreenPrefab != null) {
+			// A loader already in the scene is used; else one is spawned if a prefab is set.
+			// Without either, LoadScene does nothing.
+			loadingScreen = FindObjectOfType (typeof(LoadingManager)) as LoadingManager;
+			if (loadingScreen == null && splashScreenPrefab != null) {
 				GameObject splash = (GameObject)Instantiate(splashScreenPrefab, Vector3.zero, Quaternion.identity);
 				loadingScreen = splash.GetComponent<LoadingManager> ();
 			}
@@ -217,7 +218,7 @@ public class DataManager : MonoBehaviour {
 	}
 
 	public void changeQuality(QualityAppSettings settings){
-		QualitySettings.SetQualityLevel ((int)qualitySettings);
+		QualitySettings.SetQualityLevel ((int)settings);
 	}
 
 	public void changeQuality(){

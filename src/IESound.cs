@@ -17,7 +17,7 @@ public class IESound : MonoBehaviour {
     {
         if(idSound != string.Empty && i!=0)
         {
-            SoundManager.instance.playSound("goodCombination");
+            SoundManager.instance.playSound(idSound);
         }
     }
 }

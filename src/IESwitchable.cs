@@ -25,7 +25,7 @@ public class IESwitchable : MonoBehaviour {
         {
             if(currentSprite==-1)
             {
-                currentSprite = UnityEngine.Random.Range(0, pictures.Count - 1);
+                currentSprite = UnityEngine.Random.Range(0, pictures.Count);
                 if(pictures[currentSprite].rightValue)
                 {
                     if (currentSprite != pictures.Count - 1)

@@ -39,7 +39,7 @@ public class IESwitchableRotation : MonoBehaviour {
         {
             if(currentSprite==-1)
             {
-                currentSprite = UnityEngine.Random.Range(0, angles.Count - 1);
+                currentSprite = UnityEngine.Random.Range(0, angles.Count);
                 if(angles[currentSprite].rightValue)
                 {
                     if (currentSprite != angles.Count - 1)

@@ -51,8 +51,8 @@ public class InputManager : MonoBehaviour {
 					}else{
 						int i = 0;
 						// Walks past elements with a larger data z, so the list is ordered by
-						// descending z. A new element never goes after the last one.
-						while (i<hitsList.Count-1 && IE.data.position.z < hitsList[i].data.position.z){
+						// descending z.
+						while (i<hitsList.Count && IE.data.position.z < hitsList[i].data.position.z){
 							i++;
 						}
 						

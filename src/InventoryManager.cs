@@ -304,7 +304,7 @@ public class InventoryManager : MonoBehaviour {
 				items.Add(toRemove);
 				cursor--;
                 
-				toRemove.GetComponent<HUDItem>().id = cursor-1;
+				toRemove.GetComponent<HUDItem>().id = items.Count-1;
 
 			}
 			setUsedItemId(0);

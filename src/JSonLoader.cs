@@ -42,6 +42,7 @@ public class JSonLoader
 		Debug.Log("Reading data");
 		StreamReader sr = new StreamReader(Application.dataPath+"/Resources/data.txt");		
 		string data = sr.ReadToEnd();
+		sr.Close();
 		Debug.Log(data);
 		return data;
 	}

@@ -107,10 +107,11 @@ public class MusicController : MonoBehaviour {
 		AudioClip music = Resources.Load("Music/"+name) as AudioClip;
 		lastId = name;
 
-		// With check false, the clip restarts at volume 1 without a fade. With check true, an id
-		// from clipAudios that is already playing keeps running at 1, and anything else fades in
-		// from zero.
-		audioSource.volume = 1.0f;
+		// Any running fade stops. With check false, the clip restarts at the capped volume without
+		// a fade. With check true, an id from clipAudios that is already playing keeps running at
+		// the cap, and anything else fades in from zero.
+		fadeTimer = -1;
+		audioSource.volume = soundControllerVolume > referenceVolume ? referenceVolume : soundControllerVolume;
 
 		if(!check) {
 			audioSource.Stop();

@@ -58,7 +58,7 @@ public class NumberAnimator : MonoBehaviour {
 	
 	void FixedUpdate()
 	{
-		if( started && startTimer + stepTimer < Time.time )
+		while( started && startTimer + stepTimer < Time.time )
 		{
 			startTimer += stepTimer;
 			
@@ -75,6 +75,7 @@ public class NumberAnimator : MonoBehaviour {
 	
 				// Removes only this component, so the label keeps showing the end value.
 				Destroy( this );
+				started = false;
 			}	
 		}
 	}

@@ -29,8 +29,7 @@ public class SoundPlayer : MonoBehaviour
 		{
 			stopClip();
 		}
-		play(id);
-		return false;
+		return play(id);
 	}
 
 	public bool playClip(AudioClip clip)

@@ -64,20 +64,14 @@ public class VideoVisualizer : MonoBehaviour
 		}
 		sceneToLoad = sceneToLoadAfterwards;
 		
-		// Returns early only when both arguments and both inspector arrays are empty.
+		// Returns early when neither the argument nor the inspector array holds a video.
 		if(videos == null || videos.Length == 0)
 		{	
-			if(audioClips == null || audioClips.Length == 0)
+			if(videosToPlay == null || videosToPlay.Length == 0)
 			{
-				if(videosToPlay == null || videosToPlay.Length == 0)
-				{
-					if(audioClipsToPlay == null || audioClipsToPlay.Length == 0)
-					{
-						Debug.Log("[ERR] videos tab can't be empty");
-						return;
-					}	
-				}
-			} 
+				Debug.Log("[ERR] videos tab can't be empty");
+				return;
+			}
 		}	
 
 		// The casts succeed only if the passed arrays were created as AudioClip[] and
@@ -92,7 +86,7 @@ public class VideoVisualizer : MonoBehaviour
 			videosToPlay = (MovieTexture[])videos;
 		}	
 
-		// totalLength is never reset, so every call adds all durations again.
+		totalLength = 0;
 		lengths = new float[videosToPlay.Length];
 			for(int i= 0; i< videosToPlay.Length;i++)
 			{
@@ -115,7 +109,7 @@ public class VideoVisualizer : MonoBehaviour
 	{
 		// Because && binds tighter than ||, a set skip flag advances regardless of the other
 		// conditions.
-		if( videoCanBeSkipped && controllerTimer != -1 && ( Time.time - controllerTimer ) >= currentDuration && !switched || skip )
+		if( videoCanBeSkipped && controllerTimer != -1 && ( Time.time - controllerTimer ) >= currentDuration || skip )
 		{
 			if(currentMovieTexture != null)
 			{
@@ -137,6 +131,7 @@ public class VideoVisualizer : MonoBehaviour
 				currentAudioClip = audioClipsToPlay[currentIndex];
 				
 				StartCoroutine("initCurrentVideo");
+				controllerTimer = Time.time;
 			}	
 		}
 		else if( videoCanBeSkipped && switched && controllerTimer != -1 && ( Time.time - controllerTimer ) >= totalLength ) 
@@ -180,8 +175,8 @@ public class VideoVisualizer : MonoBehaviour
 				}
 				else
 				{
-					// Re-entering playCurrentVideos restarts controllerTimer and adds the lengths
-					// to totalLength again.
+					// Re-entering playCurrentVideos restarts controllerTimer and sums totalLength
+					// again.
 					if(standAloneComponent)
 					{                
 						currentIndex++;

@@ -132,6 +132,17 @@ public class ChapterTests : ChapterTest
 	}
 
 	[Fact]
+	public void OfTwoOverlappingElementsTheTopmostTakesTheClick()
+	{
+		StartChapter();
+		Element(12).data.position.z = 1;
+		Element(13).transform.position = Element(12).transform.position;
+		Click(12);
+		Assert.NotNull(Slot(1));
+		Assert.Null(Slot(2));
+	}
+
+	[Fact]
 	public void ItemsStackAreUsedOrKeptZoomAndShowTheirHelp()
 	{
 		StartChapter();

@@ -33,6 +33,20 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AnIntroOfThreeVideosPlaysEachInTurnThenLoadsTheMainMenu()
+	{
+		Boot();
+		VideoVisualizer video = Find("VideoVisualizer").GetComponent<VideoVisualizer>();
+		video.videosToPlay = new[] { "A", "B", "C" }.Select(n => new MovieTexture { name = n, duration = 1 }).ToArray();
+		video.audioClipsToPlay = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		Host.Wait(2.5f);
+		Assert.True(Reported("video C"));
+		Assert.Equal("Intro", Application.loadedLevelName);
+		Host.Wait(1);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void AKeyDuringTheLastVideoLoadsTheMainMenuAtOnce()
 	{
 		Boot();
@@ -58,6 +72,19 @@ public class MenuTests : GameTest
 		Host.Wait(3);
 		Assert.Equal(0, screen.alpha);
 		Assert.Equal(0, AudioListener.volume);
+	}
+
+	[Fact]
+	public void ALoadingScreenAlreadyInTheSceneIsTheOneThatLoads()
+	{
+		Host.Boot(Scenes.Names, name =>
+		{
+			Scenes.Build(name);
+			if (name == "Intro") Object.Instantiate(((DataManager)Object.FindObjectOfType(typeof(DataManager))).splashScreenPrefab);
+		});
+		DataManager.GetInstance().LoadScene("MainMenu");
+		Host.Wait(2);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]

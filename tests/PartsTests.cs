@@ -46,6 +46,19 @@ public class PartsTests : ChapterTest
 	}
 
 	[Fact]
+	public void ACountUpFasterThanTheFramesStillEndsOnTime()
+	{
+		Boot();
+		GameObject label = new GameObject("Count");
+		label.AddComponent<UILabel>();
+		NumberAnimator count = label.AddComponent<NumberAnimator>();
+		count.Init(0.5f, 0, 100, "/5");
+		count.Play();
+		Host.Wait(0.6f);
+		Assert.Equal("100/5", label.GetComponent<UILabel>().text);
+	}
+
+	[Fact]
 	public void TheFrameRateIsShownInItsColourBand()
 	{
 		StartChapter();
