@@ -138,6 +138,8 @@ public static class Scenes
 		hud.EndScreenLetters = Label("EndLetters", hud.EndScreenUI, null);
 		hud.EndScreenGlass = Child("EndGlass", hud.EndScreenUI);
 		hud.GlassBtn = Button("GlassButton", hud.EndScreenUI);
+		hud.EndScreenGlass.SetActive(false);
+		hud.GlassBtn.SetActive(false);
 		hud.PromptExit = Child("PromptExit", hudGo);
 		hud.PromptExit.SetActive(false);
 		hud.LetterScreen = Child("LetterScreen", hudGo);
