@@ -21,25 +21,15 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void TheIntroPlaysItsVideoWithItsClipThenLoadsTheMainMenu()
-	{
-		Boot();
-		Host.Wait(2.5f);
-		Assert.True(Reported("video IntroVideo"));
-		Assert.True(Reported("music Intro"));
-		Assert.Equal("Intro", Application.loadedLevelName);
-		Host.Wait(1);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void AnIntroOfThreeVideosPlaysEachInTurnThenLoadsTheMainMenu()
+	public void TheIntroPlaysEachVideoWithItsClipInTurnThenLoadsTheMainMenu()
 	{
 		Boot();
 		VideoVisualizer video = Find("VideoVisualizer").GetComponent<VideoVisualizer>();
-		video.videosToPlay = new[] { "A", "B", "C" }.Select(n => new MovieTexture { name = n, duration = 1 }).ToArray();
-		video.audioClipsToPlay = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
-		Host.Wait(2.5f);
+		video.videosToPlay = video.videosToPlay.Concat(new[] { "B", "C" }.Select(n => new MovieTexture { name = n, duration = 1 })).ToArray();
+		video.audioClipsToPlay = video.audioClipsToPlay.Concat(new[] { new AudioClip(), new AudioClip() }).ToArray();
+		Host.Wait(4.5f);
+		Assert.True(Reported("video IntroVideo"));
+		Assert.True(Reported("music Intro"));
 		Assert.True(Reported("video C"));
 		Assert.Equal("Intro", Application.loadedLevelName);
 		Host.Wait(1);
