@@ -7,7 +7,7 @@ public class IESwitchableItem : MonoBehaviour {
     private Dictionary<int, SwitchableData> pictures;
     private int currentSprite;
 
-    public int getGurrentSprite()
+    public int getCurrentSprite()
     {
         return currentSprite;
     }

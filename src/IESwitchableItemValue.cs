@@ -8,7 +8,7 @@ public class IESwitchableItemValue : MonoBehaviour {
     private int currentSprite;
     private UnityEngine.Sprite originalSprite;
 
-    public int getGurrentSprite()
+    public int getCurrentSprite()
     {
         return currentSprite;
     }

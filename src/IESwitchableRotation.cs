@@ -26,10 +26,10 @@ public class IESwitchableRotation : MonoBehaviour {
         if(_data.startPic)
         {
             currentSprite = _data.order;
-            UnityEngine.Vector3 pra = transform.localEulerAngles;
-            pra.z = _data.reference;
-            transform.localEulerAngles = pra;
-            tween.to = pra;
+            UnityEngine.Vector3 rot = transform.localEulerAngles;
+            rot.z = _data.reference;
+            transform.localEulerAngles = rot;
+            tween.to = rot;
         }
     }
 	

@@ -439,9 +439,9 @@ public class InteractiveElement : MonoBehaviour {
 		}
 
 		if (data.idType == "SWITCHABLE_ITEM") {
-			return (data.id + "-" + stateToString() + "-" + GetComponent<IESwitchableItem>().getGurrentSprite() + "-" + stateTriggers);
+			return (data.id + "-" + stateToString() + "-" + GetComponent<IESwitchableItem>().getCurrentSprite() + "-" + stateTriggers);
 		} else if (data.idType == "SWITCHABLE_ITEM_SUM") {
-			return (data.id + "-" + stateToString() + "-" + GetComponent<IESwitchableItemValue>().getGurrentSprite() + "-" + stateTriggers);
+			return (data.id + "-" + stateToString() + "-" + GetComponent<IESwitchableItemValue>().getCurrentSprite() + "-" + stateTriggers);
 		} else {
 			return (data.id + "-" + stateToString() + "-0-" + stateTriggers);
 		}

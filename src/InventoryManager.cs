@@ -240,16 +240,16 @@ public class InventoryManager : MonoBehaviour {
 
     //Remove Item from Inventory
 	public void removeItem(GameObject toRemove){
-        HUDItem HUDitem = toRemove.GetComponent<HUDItem>();
+        HUDItem itemHUD = toRemove.GetComponent<HUDItem>();
 		
 		// Reusable items are never removed, and the selection is kept.
-		if (!HUDitem.data.isReusable){
-			if (HUDitem.data.isStackable && HUDitem.getQty()>1){
-				HUDitem.changeQty(false);
+		if (!itemHUD.data.isReusable){
+			if (itemHUD.data.isStackable && itemHUD.getQty()>1){
+				itemHUD.changeQty(false);
 			}
 			else{
                
-				int removedItemId = HUDitem.id;
+				int removedItemId = itemHUD.id;
 				
 				Vector3 newposition = toRemove.transform.localPosition;
 				// Each later slot moves one place left and lower its id, so the slot ids stay

@@ -48,13 +48,13 @@ public class MainMenuManager : MonoBehaviour {
 	/// </summary>
 	public void updateNGBtn()
 	{
-		UILabelSetter lab = ngLabel.GetComponent<UILabelSetter>();
+		UILabelSetter labelSetter = ngLabel.GetComponent<UILabelSetter>();
 			if (ES2.Exists ("chapter"+EscapeGameManager.instance.idChapter+"IE")) {
-			lab.key = "text-text_lc-13";
-			lab.UpdateLabel();
+			labelSetter.key = "text-text_lc-13";
+			labelSetter.UpdateLabel();
 			} else {
-			lab.key = "text-text_lc-1";
-			lab.UpdateLabel();
+			labelSetter.key = "text-text_lc-1";
+			labelSetter.UpdateLabel();
 				}
 	}
 		
