@@ -70,8 +70,6 @@ public class DataManager : MonoBehaviour {
 			}
 
 			qualitySettings = QualityAppSettings.HIGH;		
-
-			qualitySettings = QualityAppSettings.HIGH;	
 			// Must run after availableLanguages is loaded, since the language lookup reads it.
 			InitParameters ();
 		}

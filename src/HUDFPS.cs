@@ -34,8 +34,7 @@ public class HUDFPS : MonoBehaviour
 		{
 			// display two fractional digits (f2 format)
 			float fps = accum/frames;
-			string format = System.String.Format("{0:F2} FPS",fps);
-			fpsText = format;
+			fpsText = System.String.Format("{0:F2} FPS",fps);
 			
 			// Below 10 is red, 10 up to 30 is yellow, and 30 or more is green.
 			if(fps < 10)

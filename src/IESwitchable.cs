@@ -38,15 +38,7 @@ public class IESwitchable : MonoBehaviour {
                     }
                 }
             }
-            if (gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite == null)
-            {
-                changeSprite();
-            }
-            else
-            {
-                changeSprite();
-            }
-            UnityEngine.Vector3 new_scale = new UnityEngine.Vector3(gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.x, gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.y, 1);
+            changeSprite();
             gameObject.GetComponent<UnityEngine.BoxCollider>().size = gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size;
 
         }

@@ -45,7 +45,6 @@ public class IESwitchableItemValue : MonoBehaviour {
 	public void Init () {
 	    if(pictures.Count > 0)
         {
-            UnityEngine.Vector3 new_scale = new UnityEngine.Vector3(gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.x, gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.y, 1);
             gameObject.GetComponent<UnityEngine.BoxCollider>().size = gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size;
             GameManager.instance.interactiveElements[data.arg1].GetComponent<IETriggered>().keyValueChanged(data.id, 0);
         }

@@ -53,7 +53,6 @@ public class IESwitchableRotation : MonoBehaviour {
                 }
             }
             changeSprite();
-            UnityEngine.Vector3 new_scale = new UnityEngine.Vector3(gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.x, gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size.y, 1);
             gameObject.GetComponent<UnityEngine.BoxCollider>().size = gameObject.GetComponent<UnityEngine.SpriteRenderer>().sprite.bounds.size;
         }
 	}

@@ -27,8 +27,7 @@ public class InputManager : MonoBehaviour {
 	void Update() {
 		if(enabled && Input.GetMouseButtonDown(0)){
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] hits;
-			hits = Physics.RaycastAll(ray);
+			RaycastHit[] hits = Physics.RaycastAll(ray);
 			
 			
 			

@@ -120,14 +120,8 @@ public class MusicController : MonoBehaviour {
 		else {
 			if(soundPlayer != null && !soundPlayer.IsPlayingClip(name))
 			{
-				if(soundPlayer != null)
-				{
-					if(!soundPlayer.IsPlayingClip(name)) {
-						bool res = soundPlayer.playClip(music);
-						if(res == true)
-							fadeIn();
-					}
-				}
+				if(soundPlayer.playClip(music))
+					fadeIn();
 			}
 		}
 	}
