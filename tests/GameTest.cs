@@ -63,17 +63,23 @@ public abstract class ChapterTest : GameTest
 
 	protected static void Click(int element) { Click(Element(element).gameObject); }
 
-	// A click at the centre of the object's collider on the screen.
 	protected static void Click(GameObject target)
 	{
-		Rect r = Host.ScreenRect(target.GetComponent<BoxCollider>());
-		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
+		Vector2 centre = Centre(target);
+		Host.Click(centre.x, centre.y);
 	}
 
 	protected static void Rub(int element)
 	{
-		Rect r = Host.ScreenRect(Element(element).GetComponent<BoxCollider>());
-		Host.Rub(r.x + r.width / 2, r.y + r.height / 2);
+		Vector2 centre = Centre(Element(element).gameObject);
+		Host.Rub(centre.x, centre.y);
+	}
+
+	// The centre of the object's collider on the screen.
+	static Vector2 Centre(GameObject target)
+	{
+		Rect r = Host.ScreenRect(target.GetComponent<BoxCollider>());
+		return new Vector2(r.x + r.width / 2, r.y + r.height / 2);
 	}
 
 	// The Crank on the Lever opens the Cellar, then the left arrow leads there.
